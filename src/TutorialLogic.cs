@@ -76,6 +76,10 @@ public class TutorialLogic : MonoBehaviour {
 	
 	
 	void Update () {
+		// Android's back key
+		if(Input.GetKeyDown(KeyCode.Escape))
+			Pause();
+		
 		if(!paused && !collisionOccured)
 		{
 			//move the player
