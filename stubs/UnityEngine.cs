@@ -228,7 +228,7 @@ namespace UnityEngine {
 		public static float deltaTime { get { return 1f / 60; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary }
 	public enum KeyCode { Escape }
 
 	public struct Touch {
