@@ -13,6 +13,9 @@ public static class Host {
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
 			Console.Write(Run(line));
+		// the end of input closes the app
+		if (!Engine.quit)
+			Application.Quit();
 	}
 
 	// A start in MenuScene with the PlayerPrefs of that file; returns the first screen

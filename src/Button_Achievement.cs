@@ -55,7 +55,7 @@ public class Button_Achievement : MonoBehaviour {
 		}
 	}
 	
-	void OnApplicationExit() 
+	void OnApplicationQuit() 
 	{
 		loadingMessage.GetComponent<GUIText>().enabled = false;
 		loadingMessage.GetComponent<GUITexture>().enabled = false;

@@ -63,7 +63,7 @@ public class Button_Leaderboard : MonoBehaviour {
 		}
 	}
 	
-	void OnApplicationExit() 
+	void OnApplicationQuit() 
 	{
 		loadingMessage.GetComponent<GUIText>().enabled = false;
 		loadingMessage.GetComponent<GUITexture>().enabled = false;

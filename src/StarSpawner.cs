@@ -59,7 +59,7 @@ public class StarSpawner : MonoBehaviour {
 		paused = true;
 		started = true;
 		// Spawn height is up to a fifth of the screen height above the top edge.
-		prevPos = Camera.main.ScreenToWorldPoint(new Vector3(Random.Range(0, Screen.width), (Screen.height+Random.Range(0,Screen.height/5)), 10f));
+		prevPos = new Vector3(Random.Range(0, Screen.width), (Screen.height+Random.Range(0,Screen.height/5)), 10f);
 		totalStarsSpawned = 0;
 		//set variables that dictate star creation  
 		starSpeed = speed;

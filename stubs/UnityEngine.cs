@@ -248,7 +248,10 @@ namespace UnityEngine {
 	public static class Application {
 		public static string loadedLevelName { get; internal set; }
 		public static void LoadLevel(string name) { Engine.pending = name; }
-		public static void Quit() { Engine.quit = true; }
+		public static void Quit() {
+			Engine.Send("OnApplicationQuit");
+			Engine.quit = true;
+		}
 		public static void OpenURL(string url) { Console.WriteLine("Opening " + url); }
 	}
 
@@ -369,7 +372,7 @@ namespace UnityEngine {
 		}
 
 		// Start goes once to each new behaviour, the others only to started ones
-		static void Send(string message) {
+		internal static void Send(string message) {
 			foreach (MonoBehaviour b in scene.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
 				if (b.enabled && b.gameObject.activeInHierarchy && b.started == (message != "Start")) {
 					b.started = true;

@@ -66,6 +66,11 @@ public class JobTests {
 		Assert.DoesNotContain("Signing in", s);
 		Assert.Equal(1, Pref("AuthenticatedBefore"));
 		Assert.StartsWith("Play Games: achievements", Run("tap 540 806"));
+		// quitting during a sign-in hides the message and brings the buttons back
+		Start("", "tap 540 806");
+		Application.Quit();
+		Assert.True(Engine.scene.Single(g => g.name == "Start").GetComponent<GUITexture>().enabled);
+		Assert.False(Engine.scene.Single(g => g.name == "Loading").GetComponent<GUIText>().enabled);
 	}
 
 	[Fact]
@@ -112,11 +117,11 @@ public class JobTests {
 		Assert.Contains("banner hidden", s);
 		Assert.Contains("rocket 0,480", Run("hold 50 500 60"));
 		Assert.Contains("left side", Run("hold 1000 500 40"));
-		Assert.Contains("Good job!", Run("hold 50 500 25"));
-		Assert.Contains("\"1\"", Run("wait 90"));
+		Assert.Contains("Good job!", Run("hold 50 500 35"));
+		Assert.Contains("\"1\"", Run("wait 80"));
 		// through the right edge in at the left
-		Assert.Contains("rocket 166,480", Run("hold 1000 500 45"));
-		s = Run("hold 1000 500 60", "hold 1000 500 60");
+		Assert.Contains("rocket 166,480", Run("hold 1000 500 55"));
+		s = Run("hold 1000 500 60");
 		Assert.Contains("Well done!", s);
 		Assert.Contains("sounds: Crash", s);
 		Transform rocket = Camera.main.GetComponent<TutorialLogic>().rocketInstance;
