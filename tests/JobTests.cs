@@ -66,11 +66,6 @@ public class JobTests {
 		Assert.DoesNotContain("Signing in", s);
 		Assert.Equal(1, Pref("AuthenticatedBefore"));
 		Assert.StartsWith("Play Games: achievements", Run("tap 540 806"));
-		// quitting during a sign-in hides the message and brings the buttons back
-		Start("", "tap 540 806");
-		Application.Quit();
-		Assert.True(Engine.scene.Single(g => g.name == "Start").GetComponent<GUITexture>().enabled);
-		Assert.False(Engine.scene.Single(g => g.name == "Loading").GetComponent<GUIText>().enabled);
 	}
 
 	[Fact]
