@@ -116,12 +116,11 @@ public class Star : MonoBehaviour {
 		if(!paused)
 		{
 			timeSinceStarted += Time.deltaTime;
-         	// This local shadows the field and holds the fall duration in seconds: 20 / 6.5 ≈ 3.08
-         	// s.
-         	float distance_to_move = (this.distance_to_move/starSpeed);
-         	transform.position = Vector3.Lerp(start_position, end_position, timeSinceStarted / (distance_to_move));
+         	// The fall duration in seconds: 20 / 6.5 ≈ 3.08 s.
+         	float fall_duration = distance_to_move/starSpeed;
+         	transform.position = Vector3.Lerp(start_position, end_position, timeSinceStarted / fall_duration);
          	// Lerp clamps at end_position, so past t = 1 the star stops moving.
-         	if (timeSinceStarted/distance_to_move >= 1.0f)
+         	if (timeSinceStarted/fall_duration >= 1.0f)
          	{
          		paused = true;
          	}	
