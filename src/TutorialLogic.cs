@@ -176,7 +176,7 @@ public class TutorialLogic : MonoBehaviour {
 	{
 		//set up pause menu
 		//establish mute state
-		int temp = PlayerPrefs.GetInt("Muted", 0);
+		int muted = PlayerPrefs.GetInt("Muted", 0);
 		
 		//background box
 		for(int i = 0; i < 4; i++) {
@@ -186,7 +186,7 @@ public class TutorialLogic : MonoBehaviour {
 		
 		//get mute state and set proper button texture
 		pausedText.GetChild(1).GetChild(0).GetComponent<GUIText>().enabled = enabled;	
-		pausedText.GetChild(2).GetComponent<Button_Sound>().SetSoundButtonMuted(temp == 1);		
+		pausedText.GetChild(2).GetComponent<Button_Sound>().SetSoundButtonMuted(muted == 1);		
 	}
 	
 	public void StarCollision()
