@@ -47,9 +47,9 @@ public class Button_Sound : MonoBehaviour {
 	{
 		// Only swaps the texture and does not change the mute state.
 		if(muted)
-			transform.GetComponent<GUITexture>().guiTexture.texture = soundOffButton;
+			transform.GetComponent<GUITexture>().texture = soundOffButton;
 		else
-			transform.GetComponent<GUITexture>().guiTexture.texture = soundOnButton;
+			transform.GetComponent<GUITexture>().texture = soundOnButton;
 			
 	}
 }
